@@ -402,7 +402,8 @@ namespace NetworkSimulator.data
         /// <summary>
         /// Appends spaces until the text measures at least 150 pixels in the font named here. Text
         /// already that wide comes back unchanged. A throwaway PictureBox supplies the Graphics
-        /// used for measuring.
+        /// used for measuring. The text is measured with a dot after it, less the dot alone, so
+        /// that trailing spaces count where the renderer leaves them out of the width.
         /// </summary>
         private String exPadRight(String s)
         {
@@ -411,7 +412,7 @@ namespace NetworkSimulator.data
             Font ft = new Font("ＭＳ ゴシック", 9);
             while (true)
             {
-                if (150 <= TextRenderer.MeasureText(g, s, ft).Width)
+                if (150 <= TextRenderer.MeasureText(g, s + ".", ft).Width - TextRenderer.MeasureText(g, ".", ft).Width)
                 {
                     break;
                 }

@@ -218,11 +218,11 @@ namespace NetworkSimulator.myControls
             switch (e.KeyCode)
             {
                 case Keys.Left:
-                    e.Handled = CheckHeaderPos();
+                    e.SuppressKeyPress = CheckHeaderPos();
                     break;
                 case Keys.Back:
                     //backspace
-                    e.Handled = CheckHeaderPos();
+                    e.SuppressKeyPress = CheckHeaderPos();
                     break;
                 case Keys.Up:
                     //upper key input
@@ -264,7 +264,7 @@ namespace NetworkSimulator.myControls
                     }
                     break;
                 case Keys.Return:
-                    e.Handled = true;
+                    e.SuppressKeyPress = true;
                     // Return resets history browsing, so the next Up starts again from the newest
                     // entry.
                     HistoryIndex = -1;
