@@ -218,7 +218,7 @@ namespace NetworkSimulator.myControls
             switch (e.KeyCode)
             {
                 case Keys.Left:
-                    e.SuppressKeyPress = CheckHeaderPos();
+                    e.Handled = CheckHeaderPos();
                     break;
                 case Keys.Back:
                     //backspace
