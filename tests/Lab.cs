@@ -78,8 +78,6 @@ namespace NetworkSimulator.Tests
             Box = (myRichTextBox)Lab.Field(form, "myRichTextBox1");
         }
 
-        public string Screen { get { return Box.Text; } }
-
         public string LastLine { get { return Box.Lines[Box.Lines.Length - 1]; } }
 
         void Send(int msg, int param)
