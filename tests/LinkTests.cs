@@ -1,4 +1,6 @@
 using System;
+using System.Windows.Forms;
+using NetworkSimulator.myControls;
 using Xunit;
 
 namespace NetworkSimulator.Tests
@@ -51,6 +53,7 @@ namespace NetworkSimulator.Tests
         [Fact]
         public void LinkedSwitchesSharingARipNetworkLearnEachOthersNetworks()
         {
+            lab.Icon1.other_networks.Add(new rPictureBox());
             console1.RunAll("enable", "conf t", "router rip", "network 192.168.1.0", "network 10.0.0.0");
             console2.RunAll("enable", "conf t", "router rip", "network 192.168.1.0", "network 172.16.0.0", "end");
             console1.RunAll("network 192.168.1.0", "end");
@@ -102,6 +105,11 @@ namespace NetworkSimulator.Tests
             Assert.Equal("Switch1>", fresh.LastLine);
             Assert.Contains("hostname Switch1\r\n", lab.Icon1.getRouterConfig());
             Assert.True(lab.Icon1.RipData.Contains("10.0.0.0"));
+            Timer rip_timer = (Timer)Lab.Field(lab.Icon1, "RipTimer");
+            Assert.True(rip_timer.Enabled);
+            lab.Icon1.Enabled = false;
+            lab.Icon1.RestartRouter();
+            Assert.False(rip_timer.Enabled);
         }
     }
 }

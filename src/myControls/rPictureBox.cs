@@ -146,7 +146,8 @@ namespace NetworkSimulator.myControls
             foreach (rPictureBox con in other_networks)
             {
                 
-                if (rip.Version == con.switch_form.RIP_Data.Version)
+                // A device whose form is not created yet gives an empty RIP, so it is skipped.
+                if (rip.Version == con.RipData.Version)
                 {
                     foreach (NetworkInfo ni in con.RipData.Values())
                     {
@@ -529,12 +530,14 @@ namespace NetworkSimulator.myControls
 
         /// <summary>
         /// After Close, the next paint creates a fresh form from the stored fields, so state held
-        /// only in the closed form is not carried over.
+        /// only in the closed form is not carried over. The RIP timer stops with the form; the
+        /// paint that creates the next one starts it again while RIP is active.
         /// </summary>
         public void RestartRouter()
          {
              if (switch_form != null)
              {
+                 RipTimer.Stop();
                  switch_form.Close();
                  switch_form = null;
                  this.Refresh();
@@ -557,6 +560,10 @@ namespace NetworkSimulator.myControls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (switch_form != null))
+            {
+                switch_form.Dispose();
             }
             base.Dispose(disposing);
         }
