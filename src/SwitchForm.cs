@@ -216,25 +216,25 @@ namespace NetworkSimulator
                 // nothing, so a string with no matching octet returns 0.
                 switch (temp[i])
                 {
-                    case "2":
+                    case "128":
                         ret += 1;
                         break;
-                    case "4":
+                    case "192":
                         ret += 2;
                         break;
-                    case "8":
+                    case "224":
                         ret += 3;
                         break;
-                    case "16":
+                    case "240":
                         ret += 4;
                         break;
-                    case "32":
+                    case "248":
                         ret += 5;
                         break;
-                    case "64":
+                    case "252":
                         ret += 6;
                         break;
-                    case "128":
+                    case "254":
                         ret += 7;
                         break;
                     case "255":
@@ -1039,11 +1039,10 @@ namespace NetworkSimulator
                             {
                                 type = "FastEthernet0/" + temp[i].Port;
                             }
-                            // Status and protocol carry over from the previous interface when a
-                            // branch leaves one unset, for example after an admin-down port.
                             if (temp[i].AdminDown)
                             {
                                 protocol = "down";
+                                Status = "down";
                             }
                             else
                             {
@@ -1211,7 +1210,7 @@ namespace NetworkSimulator
                             sb.Append(item.Type.PadRight(5, ' ') + item.DestIP + " is directly connected, " + item.Interface + "\r\n");
                             break;
                         case "S":
-                            sb.Append(item.Type.PadRight(5, ' ') + item.DestIP + " [1/0] via, " + item.Forward + "\r\n");
+                            sb.Append(item.Type.PadRight(5, ' ') + item.DestIP + " [1/0] via, " + item.Interface + "\r\n");
                             break;
                         case "R":
                             sb.Append(item.Type.PadRight(5, ' ') + item.DestIP + " [" + rip_data.Distance + "/0] via " + item.Interface + ", " + item.Forward + ", " + "\r\n");
@@ -1671,8 +1670,8 @@ namespace NetworkSimulator
         }
 
         /// <summary>
-        /// "interface fa 0/N" with N up to 16 enters Interface mode on port N. "interface vl N"
-        /// needs an existing VLAN and creates its interface under key N + 100.
+        /// "interface fa 0/N" with N from 1 to 16 enters Interface mode on port N. "interface vl
+        /// N" needs an existing VLAN and creates its interface under key N + 100.
         /// </summary>
         private void Interface(string command)
         {
@@ -1687,7 +1686,7 @@ namespace NetworkSimulator
                         var set_port = temp[2].Split('/');
                         if (Int32.TryParse(set_port[1], out port_num))
                         {
-                            if (port_num <= 16)
+                            if (0 < port_num && port_num <= 16)
                             {
                                 addKey = port_num;
                                 ChangeAuth(NetworkSimulator.data.AuthMode.Interface);
@@ -1880,7 +1879,6 @@ namespace NetworkSimulator
             System.Net.IPAddress adr;
             if (System.Net.IPAddress.TryParse(temp[1], out adr))
             {
-                rip_data.Active = true;
                 string Setnetwork = "";
                 int Interface = 0;
                 string[] temp_addr = adr.ToString().Split('.');
@@ -1896,6 +1894,8 @@ namespace NetworkSimulator
                 {
                     Setnetwork = temp_addr[0] + "." + temp_addr[1] + "." + temp_addr[2] + ".0";
                 }
+                if (Setnetwork == "") { return; }
+                rip_data.Active = true;
                 Interface = getNetworkName(Setnetwork);
                 rip_data.Add = new data.NetworkInfo(Interface, Setnetwork, true);
 

@@ -36,6 +36,9 @@ namespace NetworkSimulator.Tests
             Assert.Contains("Display the system clock", help);
             Assert.DoesNotContain("version", help);
             Assert.DoesNotContain("Border Gateway", commands.GetQuestionCommandList("?", AuthMode.Enable));
+            commands.CreateCommandAll(AuthMode.Configuration);
+            Assert.Contains("fastethernet", commands.GetQuestionCommandList("interface ?", AuthMode.Configuration));
+            Assert.Equal("interface fastethernet ", commands.GetComplitaionCommand("interface fa"));
         }
     }
 }

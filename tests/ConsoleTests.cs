@@ -63,10 +63,10 @@ namespace NetworkSimulator.Tests
         [Fact]
         public void LookupErrorsAreShown()
         {
-            Assert.Contains("% Ambiguous command:xyz", console.Run("xyz"));
+            Assert.Contains("% Incomplete command.", console.Run("xyz"));
             Assert.Contains("% Unrecognized command", console.Run("xyz?"));
             console.RunAll("enable", "conf t");
-            Assert.Contains("% Incomplete command.", console.Run("hostname end"));
+            Assert.Contains("% Ambiguous command:hostname vlan 5", console.Run("hostname vlan 5"));
             Assert.Equal("Switch1(config)#", console.LastLine);
         }
 
@@ -78,6 +78,9 @@ namespace NetworkSimulator.Tests
             Assert.Equal("Switch1#show clock", console.LastLine);
             console.Press(Keys.Up);
             Assert.Equal("Switch1#enable", console.LastLine);
+            console.Press(Keys.Down);
+            Assert.Equal("Switch1#show clock", console.LastLine);
+            console.Press(Keys.Return);
             console.Press(Keys.Down);
             Assert.Equal("Switch1#show clock", console.LastLine);
             console.Press(Keys.Return);
@@ -144,15 +147,18 @@ namespace NetworkSimulator.Tests
         {
             console.RunAll("enable", "conf t");
             Assert.Contains("\r\n" + new string(' ', 31) + "^", console.Run("interface fa 0/17"));
+            Assert.Contains("% Invalid input", console.Run("interface fa 0/0"));
             Assert.Contains("% Invalid input", console.Run("interface vlan 20"));
             Assert.Equal("Switch1(config)#", console.LastLine);
             console.RunAll("vlan 20", "exit");
             Prompt("interface vlan 20", "Switch1(config-if)#");
-            console.RunAll("exit", "interface fa 0/1", "ip address 192.168.1.1 255.255.255.0", "no shutdown", "speed 100", "duplex full", "exit");
-            console.RunAll("interface fa 0/2", "ip address 10.0.0.1 255.0.0.0", "shutdown", "no ip address", "speed 10", "no speed", "end");
-            Assert.Contains("C    192.168.1.0 is directly connected, FastEthernet0/1", console.Run("show ip route"));
+            console.RunAll("exit", "interface fa 0/1", "ip address 192.168.1.65 255.255.255.192", "no shutdown", "speed 100", "duplex full", "exit");
+            console.RunAll("interface fa 0/2", "ip address 10.0.0.1 255.0.0.0", "shutdown", "end");
+            Assert.Contains("FastEthernet0/2 is down, line protocol is down", console.Run("show ip interface"));
+            console.RunAll("conf t", "interface fa 0/2", "no ip address", "speed 10", "no speed", "end");
+            Assert.Contains("C    192.168.1.64 is directly connected, FastEthernet0/1", console.Run("show ip route"));
             string config = console.Run("show running-config");
-            Assert.Contains("interface FastEthernet0/1\r\n ip address 192.168.1.1 255.255.255.0\r\n speed 100\r\n duplex full\r\n!", config);
+            Assert.Contains("interface FastEthernet0/1\r\n ip address 192.168.1.65 255.255.255.192\r\n speed 100\r\n duplex full\r\n!", config);
             Assert.Contains("interface FastEthernet0/2\r\n no ip address\r\n shutdown\r\n speed Auto\r\n!", config);
             Assert.Contains("interface Vlan20\r\n", config);
         }
@@ -164,7 +170,7 @@ namespace NetworkSimulator.Tests
             Assert.Contains("% Invalid input", console.Run("ip route 172.16.0.0 1.1.1.1 192.168.1.2"));
             console.Run("end");
             string routes = console.Run("show ip route");
-            Assert.Contains("S    10.0.0.0 [1/0] via", routes);
+            Assert.Contains("S    10.0.0.0 [1/0] via, 192.168.1.2\r\n", routes);
             Assert.DoesNotContain("172.16", routes);
             Assert.Contains("ip route 10.0.0.0 255.0.0.0 192.168.1.2\r\n", console.Run("show running-config"));
         }

@@ -132,11 +132,11 @@ namespace NetworkSimulator.data
             }
             else if (ret_num > 1)
             {
-                return "% Incomplete command.";
+                return "% Ambiguous command:" + command;
             }
             else
             {
-                return "% Ambiguous command:" + command;
+                return "% Incomplete command.";
             }
         }
 
@@ -256,7 +256,7 @@ namespace NetworkSimulator.data
             // end is offered in every mode except Normal and Enable.
             if (level != AuthMode.Enable && level != AuthMode.Normal)
             {
-                Commands.Add("end", new CommandAll("end", "end"));
+                Commands.Add("end", new CommandAll("^end", "^end"));
             }
             Commands.Add("exit", new CommandAll("^exit?", "^exit?"));
 
@@ -289,7 +289,7 @@ namespace NetworkSimulator.data
                     Commands.Add("enable secret", new CommandAll("ena(ble)? sec(ret)?", "ena(ble)? sec(ret)? *"));
                     Commands.Add("hostname", new CommandAll("hos?t?n?a?m?e?", "hos?t?n?a?m?e? .*"));
                     Commands.Add("ip route", new CommandAll("ip route", "ip route \\d{1,3}.\\d{1,3}.\\d{1,3}.\\d{1,3} \\d{1,3}.\\d{1,3}.\\d{1,3}.\\d{1,3} (\\d{1,3}.\\d{1,3}.\\d{1,3}.\\d{1,3}|fa0/\\d{1,2})"));
-                    Commands.Add("interface fasteternaet", new CommandAll("int(erface)? fa(steternet)?", "int(erface)? fa(steternet)? *"));
+                    Commands.Add("interface fastethernet", new CommandAll("int(erface)? fa(stethernet)?", "int(erface)? fa(stethernet)? *"));
                     Commands.Add("line vty", new CommandAll("li(ne)? v(ty)?", "li(ne)? v(ty)? . ."));
                     Commands.Add("router rip", new CommandAll("rout?e?r? rip", "rout?e?r? rip"));
                     Commands.Add("router ospf", new CommandAll("rout?e?r? ospf", "rou(ter)? ospf \\d{1,5}"));
@@ -419,6 +419,8 @@ namespace NetworkSimulator.data
                 s += " ";
             }
             g.Dispose();
+            ft.Dispose();
+            pb.Dispose();
             return s;
         }
     }

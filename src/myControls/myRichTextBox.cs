@@ -112,11 +112,11 @@ namespace NetworkSimulator.myControls
         {
             if (InputHistory.Count > 0)
             {
-                // The first press steps from Count, so Back lands on the last entry; for example,
-                // with 3 entries, Up shows index 2.
+                // The first Up steps from Count, so it lands on the last entry; for example, with
+                // 3 entries, Up shows index 2. A first Down starts on the last entry itself.
                 if (HistoryIndex == -1)
                 {
-                    HistoryIndex = InputHistory.Count;
+                    HistoryIndex = Back ? InputHistory.Count : InputHistory.Count - 1;
                 }
                 if (Back)
                 {
