@@ -410,9 +410,10 @@ namespace NetworkSimulator.data
             PictureBox pb = new PictureBox();
             Graphics g = pb.CreateGraphics();
             Font ft = new Font("ＭＳ ゴシック", 9);
+            int dot_width = TextRenderer.MeasureText(g, ".", ft).Width;
             while (true)
             {
-                if (150 <= TextRenderer.MeasureText(g, s + ".", ft).Width - TextRenderer.MeasureText(g, ".", ft).Width)
+                if (150 <= TextRenderer.MeasureText(g, s + ".", ft).Width - dot_width)
                 {
                     break;
                 }
