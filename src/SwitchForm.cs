@@ -272,7 +272,7 @@ namespace NetworkSimulator
         private string setMD5(string Target)
         {
             Byte[] encoding_byte = System.Text.Encoding.GetEncoding("SHIFT_JIS").GetBytes(Target);
-            System.Security.Cryptography.MD5CryptoServiceProvider CryptoMD5 = new System.Security.Cryptography.MD5CryptoServiceProvider();;
+            System.Security.Cryptography.MD5CryptoServiceProvider CryptoMD5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             Byte[] md5 = CryptoMD5.ComputeHash(encoding_byte);
             return System.BitConverter.ToString(md5).ToLower().Replace("-", "");
         }
@@ -1008,7 +1008,6 @@ namespace NetworkSimulator
         /// </summary>
         private void ShowIpInterface(string command)
         {
-            String displayed = "";
             var action = command.Split(' ');
             bool ret = false;
             var temp = _Interface_all.Values();
@@ -1016,7 +1015,6 @@ namespace NetworkSimulator
             if ((action.Length == 4)||(action.Length == 3))
             {
                 StringBuilder return_ip_inter = new StringBuilder();
-                string Inter = "";
                 string IPAddress = "";
                 string Method = "";
                 string Status = "";
@@ -1124,7 +1122,7 @@ namespace NetworkSimulator
                             {
                                 // Fields are padded so the columns line up with the header: 16 for
                                 // the address, 22 for status and 23 for the interface name.
-                                IPAddress = temp[i].IPAddress.ToString().PadRight(16, ' ');
+                                IPAddress = temp[i].IPAddress.PadRight(16, ' ');
                                 Method = "manual ";
                             }
                             else
@@ -1249,12 +1247,11 @@ namespace NetworkSimulator
                 sb.Append("    Interface             Send  Recv  Triggered RIP  Key-chain\r\n");
                 foreach (var item in rip_data.Values())
                 {
-                    var each = item;
                     // Port 0 means getNetworkName found no attached interface for that network, so
                     // the network is listed under Routing for Networks but not under interfaces.
-                    if ((each.Port > 0) && (each.myNetwork))
+                    if ((item.Port > 0) && (item.myNetwork))
                     {
-                        sb.Append("    FastEthernet0/" + each.Port.ToString().PadRight(2, ' ') + "       " + rip_data.Version + "     "+a+"\r\n");
+                        sb.Append("    FastEthernet0/" + item.Port.ToString().PadRight(2, ' ') + "       " + rip_data.Version + "     "+a+"\r\n");
                     }
                 }
                 sb.Append("  Automatic network summarization is in effect\r\n");
@@ -1262,10 +1259,9 @@ namespace NetworkSimulator
                 sb.Append("  Routing for Networks:\r\n");
                 foreach (var item in rip_data.Values())
                 {
-                    var each = item;
-                    if (each.myNetwork)
+                    if (item.myNetwork)
                     {
-                        sb.Append("    "+each.Network + "\r\n");                        
+                        sb.Append("    "+item.Network + "\r\n");                        
                     }
                 }
                 sb.Append("  Routing Information Sources:\r\n");

@@ -277,9 +277,7 @@ namespace NetworkSimulator.myControls
             text += "Type escape sequence to abort.\r\n";
             text += "Sending 5, 100-byte ICMP Echos to 192.168.10.2, timeout is 1 seconds:\r\n";
 
-            string pinip = ip;
-
-            string[] piip = pinip.Split('.');
+            string[] piip = ip.Split('.');
             string piipstr = "";
 
             for (int i = 0; i < 4; i++)
