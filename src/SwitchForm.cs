@@ -146,7 +146,7 @@ namespace NetworkSimulator
         /// Finds the port of the first line-attached interface whose address starts with the same
         /// class prefix as net_address. Returns 0 when none matches.
         /// </summary>
-        private int getNetworkName(String net_address)
+        private int getNetworkPort(String net_address)
         {
             // Addresses outside 10., 172. and 192.168. keep their full text as the prefix.
             int ret = 0;
@@ -1227,15 +1227,15 @@ namespace NetworkSimulator
             if (rip_data.Active)
             {
                 StringBuilder sb = new StringBuilder();
-                string a = "";
+                string receive_version = "";
                 if (rip_data.Version == 2)
                 {
                     // The trailing spaces keep the receive-version column aligned.
-                    a = "2  ";
+                    receive_version = "2  ";
                 }
                 else
                 {
-                    a = "1  ";
+                    receive_version = "1  ";
                 }
                 sb.Append("  Routing Protocol is \"rip\"\r\n");
                 sb.Append("  Outgoing update filter list for all interfaces is not set\r\n");
@@ -1243,15 +1243,15 @@ namespace NetworkSimulator
                 sb.Append("  Sending updates every 30 seconds, next due in 7 seconds\r\n");
                 sb.Append("  Invalid after 180 seconds, hold down 180, flushed after 240\r\n");
                 sb.Append("  Redistributing: rip\r\n");
-                sb.Append("  Default version control: send version " + rip_data.Version + ", receive version " + a + "\r\n");
+                sb.Append("  Default version control: send version " + rip_data.Version + ", receive version " + receive_version + "\r\n");
                 sb.Append("    Interface             Send  Recv  Triggered RIP  Key-chain\r\n");
                 foreach (var item in rip_data.Values())
                 {
-                    // Port 0 means getNetworkName found no attached interface for that network, so
+                    // Port 0 means getNetworkPort found no attached interface for that network, so
                     // the network is listed under Routing for Networks but not under interfaces.
                     if ((item.Port > 0) && (item.myNetwork))
                     {
-                        sb.Append("    FastEthernet0/" + item.Port.ToString().PadRight(2, ' ') + "       " + rip_data.Version + "     "+a+"\r\n");
+                        sb.Append("    FastEthernet0/" + item.Port.ToString().PadRight(2, ' ') + "       " + rip_data.Version + "     "+receive_version+"\r\n");
                     }
                 }
                 sb.Append("  Automatic network summarization is in effect\r\n");
@@ -1287,8 +1287,8 @@ namespace NetworkSimulator
         {
             var temp = command.Split(' ');
             StringBuilder sb = new StringBuilder();
-            List<NetworkSimulator.data.Interface> min_set = _Interface_all.Values();
-            string Const_interface = "";
+            List<NetworkSimulator.data.Interface> interface_list = _Interface_all.Values();
+            string interface_name = "";
             string Status = "";
             string protocol = "";
             string duplex = "";
@@ -1296,30 +1296,30 @@ namespace NetworkSimulator
 
             if (temp.Length == 2)
             {
-                for (int i = 0; i < min_set.Count; ++i)
+                for (int i = 0; i < interface_list.Count; ++i)
                 {
                     Status = "down";
                     protocol = "down";
                     duplex = "Full";
                     speed = "100Mb/s";
-                    if (min_set[i].LineAttach)
+                    if (interface_list[i].LineAttach)
                     {
-                        if (min_set[i].AdminDown)
+                        if (interface_list[i].AdminDown)
                         {
                             Status = "administratively down";
                         }
-                        else if (!min_set[i].Down)
+                        else if (!interface_list[i].Down)
                         {
                             Status = "up";
                         }
 
                         // Protocol is up only for an attached port whose CDP_Enable is false.
-                        if (!min_set[i].CDP_Enable)
+                        if (!interface_list[i].CDP_Enable)
                         {
                             protocol = "up";
                         }
                     }
-                    switch (min_set[i].Duplex)
+                    switch (interface_list[i].Duplex)
                     {
                         case NetworkSimulator.data.DuplexMode.Auto:
                             duplex = "Auto";
@@ -1334,16 +1334,16 @@ namespace NetworkSimulator
                             break;
                     }
                     // Speed 0 (auto) prints as "0Mb/s".
-                    speed = min_set[i].Speed + "Mb/s";
-                    if (min_set[i].Port > 100)
+                    speed = interface_list[i].Speed + "Mb/s";
+                    if (interface_list[i].Port > 100)
                     {
-                        Const_interface = "Vlan" + (min_set[i].Port - 100);
+                        interface_name = "Vlan" + (interface_list[i].Port - 100);
                     }
                     else
                     {
-                        Const_interface = "FastEthernet0/" + min_set[i].Port;
+                        interface_name = "FastEthernet0/" + interface_list[i].Port;
                     }
-                    sb.Append(Const_interface +" is " + Status + ", line protocol is " + protocol + "\r\n");
+                    sb.Append(interface_name +" is " + Status + ", line protocol is " + protocol + "\r\n");
                     sb.Append("Hardware is DEC21140, address is ca00.1308.0000 (bia ca00.1308.0000)\r\n");
                     sb.Append("MTU 1500 bytes, BW 100000 Kbit, DLY 100 usec,\r\n");
                     sb.Append("   reliability 255/255, txload 1/255, rxload 1/255\r\n");
@@ -1380,23 +1380,23 @@ namespace NetworkSimulator
                     int no_interface = Convert.ToInt32(temp[3].Replace("0/", "")) - 1;
                     Status = "down";
                     protocol = "down";
-                    if (min_set[no_interface].LineAttach)
+                    if (interface_list[no_interface].LineAttach)
                     {
-                        if (min_set[no_interface].AdminDown)
+                        if (interface_list[no_interface].AdminDown)
                         {
                             Status = "administratively down";
                         }
-                        else if (!min_set[no_interface].Down)
+                        else if (!interface_list[no_interface].Down)
                         {
                             Status = "up";
                         }
 
-                        if (!min_set[no_interface].CDP_Enable)
+                        if (!interface_list[no_interface].CDP_Enable)
                         {
                             protocol = "up";
                         }
                     }
-                    switch (min_set[no_interface].Duplex)
+                    switch (interface_list[no_interface].Duplex)
                     {
                         case NetworkSimulator.data.DuplexMode.Auto:
                             duplex = "Auto";
@@ -1410,16 +1410,16 @@ namespace NetworkSimulator
                         default:
                             break;
                     }
-                    speed = min_set[no_interface].Speed + "Mb/s";
-                    if (min_set[no_interface].Port > 100)
+                    speed = interface_list[no_interface].Speed + "Mb/s";
+                    if (interface_list[no_interface].Port > 100)
                     {
-                        Const_interface = "Vlan" + (min_set[no_interface].Port - 100);
+                        interface_name = "Vlan" + (interface_list[no_interface].Port - 100);
                     }
                     else
                     {
-                        Const_interface = "FastEthernet0/" + min_set[no_interface].Port;
+                        interface_name = "FastEthernet0/" + interface_list[no_interface].Port;
                     }
-                    sb.Append(Const_interface + " is " + Status + ", line protocol is " + protocol + "\r\n");
+                    sb.Append(interface_name + " is " + Status + ", line protocol is " + protocol + "\r\n");
                     sb.Append("Hardware is DEC21140, address is ca00.1308.0000 (bia ca00.1308.0000)\r\n");
                     sb.Append("MTU 1500 bytes, BW 100000 Kbit, DLY 100 usec,\r\n");
                     sb.Append("   reliability 255/255, txload 1/255, rxload 1/255\r\n");
@@ -1550,7 +1550,7 @@ namespace NetworkSimulator
             bool ret = false;
             if (temp.Length == 5)
             {
-                System.Net.IPAddress not_use;
+                System.Net.IPAddress adr;
                 string forward = "";
                 if (ReturnMask(temp[3]) == 0)
                 {
@@ -1558,12 +1558,12 @@ namespace NetworkSimulator
                 }
                 else
                 {
-                    if (System.Net.IPAddress.TryParse(temp[2], out not_use))
+                    if (System.Net.IPAddress.TryParse(temp[2], out adr))
                     {
                         ret = true;
-                        if (System.Net.IPAddress.TryParse(temp[4], out not_use))
+                        if (System.Net.IPAddress.TryParse(temp[4], out adr))
                         {
-                            forward = not_use.ToString();
+                            forward = adr.ToString();
                         }
                         else
                         {
@@ -1876,7 +1876,7 @@ namespace NetworkSimulator
             if (System.Net.IPAddress.TryParse(temp[1], out adr))
             {
                 string Setnetwork = "";
-                int Interface = 0;
+                int port = 0;
                 string[] temp_addr = adr.ToString().Split('.');
                 if (adr.ToString().StartsWith("10."))
                 {
@@ -1892,8 +1892,8 @@ namespace NetworkSimulator
                 }
                 if (Setnetwork == "") { return; }
                 rip_data.Active = true;
-                Interface = getNetworkName(Setnetwork);
-                rip_data.Add = new data.NetworkInfo(Interface, Setnetwork, true);
+                port = getNetworkPort(Setnetwork);
+                rip_data.Add = new data.NetworkInfo(port, Setnetwork, true);
 
                 if (onRIP != null) { onRIP(this, rip_data); }
             }

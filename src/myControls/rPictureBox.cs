@@ -142,7 +142,7 @@ namespace NetworkSimulator.myControls
         private void RipProcess(RIP rip)
         {
             
-            bool net_empli = false;
+            bool shares_network = false;
             foreach (rPictureBox con in other_networks)
             {
                 
@@ -155,53 +155,53 @@ namespace NetworkSimulator.myControls
                         {
                             if (ni.Network == ni2.Network)
                             {
-                                net_empli = true;
+                                shares_network = true;
                                 break;
                             }
                         }
 
-                        if (net_empli)
+                        if (shares_network)
                         {
                             break;
                         }
                     }
                 }
 
-                if (net_empli)
+                if (shares_network)
                 {
 
                     foreach (NetworkInfo ni in con.RipData.Values())
                     {
                         // This is checked before the Add, so a network learned in this pass still
                         // gets its route.
-                        bool port_empli = switch_form.RIP_Data.Contains(ni.Network);
+                        bool known_network = switch_form.RIP_Data.Contains(ni.Network);
 
                         NetworkInfo n = new NetworkInfo(ni.Port, ni.Network, false);
                         switch_form.RIP_Data.Add = n;
 
-                        if (!port_empli)
+                        if (!known_network)
                         {
                             //自装置の転送先と同じ場合は追加しない
-                            string ip_forward = "";
+                            string net_mask = "";
                             if (ni.Network.StartsWith("10."))
                             {
-                                ip_forward = "255.0.0.0";
+                                net_mask = "255.0.0.0";
                             }
                             else if (ni.Network.StartsWith("172."))
                             {
-                                ip_forward = "255.255.0.0";
+                                net_mask = "255.255.0.0";
                             }
                             else if (ni.Network.StartsWith("192"))
                             {
-                                ip_forward = "255.255.255.0";
+                                net_mask = "255.255.255.0";
                             }
                             
-                            switch_form.ip_route.Add(new RootInfo("R",ni.Network, ip_forward, ni.Network, "FastEthernet0/" + n.Port));
+                            switch_form.ip_route.Add(new RootInfo("R",ni.Network, net_mask, ni.Network, "FastEthernet0/" + n.Port));
                         }
                     }
 
                     // Reset so that the next linked device is judged on its own.
-                    net_empli = false;
+                    shares_network = false;
                 }
             }
         }
